@@ -17,6 +17,7 @@ public class game_stage_01 : MonoBehaviour {
         GameManager gameManager = Singleton<GameManager>.Instance;
         gameManager.stage_now = this;
         gameManager.ResetBoard();
+        GameObject.Find("SceneManager").SendMessage("showStepLeft", gameManager.gameOverNo);
         CreateMapInst();
         resetScale();
         resetImages();
@@ -63,6 +64,7 @@ public class game_stage_01 : MonoBehaviour {
         bool victory = gameManager.CheckStageClear();
         if(victory){
             isMouseClickEnable = false;
+            GameObject.Find("SceneManager").SendMessage("WinGame");
         }
         // Move limits are checked after every accepted press, and a press on a rock never counts
         // toward them.
@@ -136,9 +138,8 @@ public class game_stage_01 : MonoBehaviour {
     //! 顯示特效指定的時間 (秒) 後隱藏
     private IEnumerator showEffect(string targetName, float est)
     {
-        GameObject effect = GameObject.Find(targetName);
-        // Find only returns active objects, so the effect object must be active when this runs. If
-        // it is not, effect is null and SetActive throws.
+        // The tiles are children of this object, and Transform.Find also finds hidden effects.
+        GameObject effect = transform.Find(targetName).gameObject;
         effect.SetActive(true);
         yield return new WaitForSeconds(est);
         effect.SetActive(false);
