@@ -225,13 +225,12 @@ public class Scenemanager : MonoBehaviour
 
     public void showRewardedAds()
     {
-        // Music stops before the readiness check. The result handler restarts it through
-        // changeMusic.
-        AudioBox.audiobox.stopMusic();
         string myPlacementId = "rewardedVideo";
         if (Advertisement.IsReady(myPlacementId))
         {
-
+            // Music stops only when the video shows. The result handler restarts it through
+            // changeMusic.
+            AudioBox.audiobox.stopMusic();
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowResult;
             Advertisement.Show(myPlacementId, options);

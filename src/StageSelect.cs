@@ -104,7 +104,7 @@ public class StageSelect : MonoBehaviour
         {
             if (i + 1 < 11)
             {
-                if (PlayerPrefs.GetString("game0" + i.ToString() + "finished") == "true")
+                if (PlayerPrefs.GetString("game0" + i.ToString() + "finished") == "true" && i < stagesBtn.Length - 1)
                 {
                     stagesBtn[i + 1].interactable = true;
                     stagesBtn[i + 1].GetComponent<Image>().sprite = lockSprite[0];

@@ -292,7 +292,7 @@ public class game_stage_01 : MonoBehaviour {
         float scale_y = -1.28f * 2; //Negative
 
         float initial_x = -1.28f; 
-        float initial_y = 0.0f; 
+        float initial_y = 1.28f; 
 
         // Centres the grid on the parent: each tile is 2.56 units apart, so the start moves left
         // by half the row span. For width 4, initial_x = -1.28 - (1.28 + 1.28) = -3.84, and the
