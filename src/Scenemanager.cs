@@ -84,7 +84,7 @@ public class Scenemanager : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         WinPanel.SetActive(true);
         // The sound goes to the scene's own box, not to the shared GUI box.
-        aBox.SendMessage("playSoundEffect", int.Parse("0"));
+        aBox.SendMessage("playSoundEffect", 0);
         StopCoroutine(WinGame());
     }
 
@@ -97,7 +97,7 @@ public class Scenemanager : MonoBehaviour
         HintBtn.SetActive(false);
         yield return new WaitForSeconds(1.5f);
         LosePanel.SetActive(true);
-        aBox.SendMessage("playSoundEffect", int.Parse("1"));
+        aBox.SendMessage("playSoundEffect", 1);
         StopCoroutine(LoseGame());
 
     }

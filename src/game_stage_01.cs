@@ -132,8 +132,7 @@ public class game_stage_01 : MonoBehaviour {
         if (spriteRen == null) return;
         // Builds a single-digit suffix, so only values 0 to 9 give a matching texture name. Every
         // bg_type set above stays inside that range.
-        string a = string.Format("Texture/bg/棋盤-0{0}",type);
-        spriteRen.sprite = Resources.Load<Sprite>(a);
+        spriteRen.sprite = Resources.Load<Sprite>(string.Format("Texture/bg/棋盤-0{0}",type));
     }
     //! 顯示特效指定的時間 (秒) 後隱藏
     private IEnumerator showEffect(string targetName, float est)
