@@ -15,7 +15,7 @@ public class GameStageBoard
         return points;
     }
 
-    public int GetBoardWitdh()
+    public int GetBoardWidth()
     {
         return points.GetLength(0);
     }
@@ -28,7 +28,7 @@ public class GameStageBoard
     //! 座標是否在棋盤上
     public bool checkPoint(int x, int y)
     {
-        return x >= 0 && y >= 0 && x < GetBoardWitdh() && y < GetBoardHeight();
+        return x >= 0 && y >= 0 && x < GetBoardWidth() && y < GetBoardHeight();
     }
 
     public bool IsRock(int x, int y)

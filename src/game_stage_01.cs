@@ -148,7 +148,7 @@ public class game_stage_01 : MonoBehaviour {
     {
         GameManager gameManager = Singleton<GameManager>.Instance;
         int[,] board = gameManager.board.GetBoard();
-        int width = gameManager.board.GetBoardWitdh();
+        int width = gameManager.board.GetBoardWidth();
         int height = gameManager.board.GetBoardHeight();
 
         for(int y = 0; y < height; y++)
@@ -283,7 +283,7 @@ public class game_stage_01 : MonoBehaviour {
     {
         GameManager gameManager = Singleton<GameManager>.Instance;
         int[,] board = gameManager.board.GetBoard();
-        int width = gameManager.board.GetBoardWitdh();
+        int width = gameManager.board.GetBoardWidth();
         int height = gameManager.board.GetBoardHeight();
         //預設template為1.28x1.28，會有1.24x1.24的Bug做Scale
         float scale_x = 1.28f * 2;

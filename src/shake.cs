@@ -28,7 +28,7 @@ public class shake : MonoBehaviour
         // The coroutine clears shakable first, so each trigger starts only one shake.
         if (shakable)
         {
-            StartCoroutine(shakeing());
+            StartCoroutine(shaking());
         }
 
         if (Time.time >= nextShakeTime)
@@ -41,7 +41,7 @@ public class shake : MonoBehaviour
 
     }
 
-    IEnumerator shakeing()
+    IEnumerator shaking()
     {
         shakable = false;
         // The angle is between 4 and 8 degrees. It is applied in three +/- pairs at 0.05 s each,
