@@ -4,9 +4,9 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// The jobs, played through the start as a player would: taps, Escape and waits.
+/// What the game does, played through the start as a player would: taps, Escape and waits.
 /// </summary>
-public class JobTests
+public class PlayTests
 {
     static string Do(params string[] lines) => lines.Select(Game.Play).ToArray().Last();
 
